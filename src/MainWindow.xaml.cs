@@ -240,7 +240,7 @@ namespace HotKeys_Manager
             // double-click, the two can be different rows.
             editor.ActionItem = templateManager.CurrentSelectedAppMap.ActionItems[gridTest.SelectedRows[0].Index];
             editor.SelectedRow = row;
-            editor.Mode = EditMode.ActionItem;
+            editor.Mode = EditMode.HotKeyItem;
             editor.ShowDialog();
             // Refresh repaints the grid so changes made in the dialog appear, since the list is
             // not rebound here.

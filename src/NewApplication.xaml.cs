@@ -2,7 +2,7 @@ namespace HotKeys_Manager
 {
     using System;
     using System.Windows;
-    using Qwizdom.Languages;
+    using Lorvator.Languages;
     using System.Windows.Forms;
 
     /// <summary>
@@ -32,14 +32,14 @@ namespace HotKeys_Manager
         public void Localize()
         {
             // The title is replaced only for non-English languages; English keeps the XAML title.
-            if (!Qwizdom.Languages.ReadCsv.IsEnglish)
-				this.Title = Qwizdom.Languages.ReadCsv.SharedLocalizer.GetStringID(952);
+            if (!Lorvator.Languages.ReadCsv.IsEnglish)
+				this.Title = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(952);
 			// A colon is appended so the localized labels match the XAML ones.
-			this.labelAppName.Content = Qwizdom.Languages.ReadCsv.SharedLocalizer.GetStringID(954) + ":";
-			this.labelProcessName.Content = Qwizdom.Languages.ReadCsv.SharedLocalizer.GetStringID(955) + ":";
-			this.btnBrowse.Content =  Qwizdom.Languages.ReadCsv.SharedLocalizer[Qwizdom.Languages.Strings.Action.Browse];
-			this.btnOkay.Content = Qwizdom.Languages.ReadCsv.SharedLocalizer[Qwizdom.Languages.Strings.Action.OK];
-			this.btnCancel.Content = Qwizdom.Languages.ReadCsv.SharedLocalizer[Qwizdom.Languages.Strings.Action.Cancel];
+			this.labelAppName.Content = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(954) + ":";
+			this.labelProcessName.Content = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(955) + ":";
+			this.btnBrowse.Content =  Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Action.Browse];
+			this.btnOkay.Content = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Action.OK];
+			this.btnCancel.Content = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Action.CANCEL];
         }
         #endregion
 
