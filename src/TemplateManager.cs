@@ -167,7 +167,7 @@ namespace HotKeys_Manager
                     break;
                 }
 
-                if (appMap.ID == ID.Value)
+                if (null != ID && appMap.ID == ID.Value)
                 {
                     CurrentSelectedAppMap = appMap;
                     break; 

@@ -21,12 +21,12 @@ namespace HotKeys_Manager.Tests
         static readonly Guid PaintId = new Guid("22222222-2222-2222-2222-222222222222");
 
         const string TwoApplications = @"<LorvatorMapping><Applications>
+<Application ID=""22222222-2222-2222-2222-222222222222""><AppInfo><FriendlyName>Paint</FriendlyName><ProcessName>paint.exe</ProcessName></AppInfo><Mappings>
+<Map Key=""01"" SoftKey=""1""><Active>True</Active><ActionType>Key Strokes</ActionType><ActionName>Undo</ActionName><Action>^z</Action><Image></Image></Map>
+</Mappings></Application>
 <Application Default=""1"" ID=""11111111-1111-1111-1111-111111111111""><AppInfo><FriendlyName>Default</FriendlyName><ProcessName></ProcessName></AppInfo><Mappings>
 <Map Key=""01"" SoftKey=""7"" ReadOnly=""True""><Active>True</Active><ActionType>Application</ActionType><ActionName>Key 1</ActionName><Action>calc.exe</Action><Image>" + Png + @"</Image></Map>
 <Map Key=""02"" SoftKey=""8"" Locked=""True""><Active>False</Active><ActionType>None</ActionType><ActionName>Key 2</ActionName><Action></Action><Image></Image></Map>
-</Mappings></Application>
-<Application ID=""22222222-2222-2222-2222-222222222222""><AppInfo><FriendlyName>Paint</FriendlyName><ProcessName>paint.exe</ProcessName></AppInfo><Mappings>
-<Map Key=""01"" SoftKey=""1""><Active>True</Active><ActionType>Key Strokes</ActionType><ActionName>Undo</ActionName><Action>^z</Action><Image></Image></Map>
 </Mappings></Application>
 </Applications></LorvatorMapping>";
 
@@ -129,12 +129,12 @@ namespace HotKeys_Manager.Tests
             string copy = Path.GetTempFileName();
             manager.SaveTemplateFile(copy);
             TemplateManager reread = new TemplateManager(copy);
-            ApplicationMapping first = reread.ApplicationMappings[0];
-            ApplicationMapping second = reread.ApplicationMappings[1];
+            ApplicationMapping defaultMapping = reread.ApplicationMappings[1];
+            ApplicationMapping paint = reread.ApplicationMappings[0];
             Assert.Equal(new object[] { true, DefaultId, false, PaintId, "paint.exe" },
-                new object[] { first.IsDefault, first.ID, second.IsDefault, second.ID, second.ProcessName });
-            ActionItem readOnly = first.ActionItems[0];
-            ActionItem locked = first.ActionItems[1];
+                new object[] { defaultMapping.IsDefault, defaultMapping.ID, paint.IsDefault, paint.ID, paint.ProcessName });
+            ActionItem readOnly = defaultMapping.ActionItems[0];
+            ActionItem locked = defaultMapping.ActionItems[1];
             Assert.Equal(new object[] { true, false, 7, true, 1 }, new object[] { readOnly.ReadOnly, readOnly.Locked, readOnly.SoftKeyNumber, readOnly.Active, readOnly.Image.Width });
             Assert.Equal(new object[] { false, true, 8, false, null }, new object[] { locked.ReadOnly, locked.Locked, locked.SoftKeyNumber, locked.Active, locked.Image });
         }
