@@ -155,11 +155,11 @@ namespace HotKeys_Manager
         /// </summary>
         void CommitChanges()
         {
-            // A null SelectedItem throws here. An entry with no Filename, such as the new-template
-            // placeholder, is skipped without saving.
-            if (!string.IsNullOrEmpty((cmbApplication.SelectedItem as ApplicationMapping).Filename))
+            // The shown entry is saved, also while the new-template placeholder stays selected
+            // after its dialog was cancelled. An entry with no Filename is skipped without saving.
+            if (!string.IsNullOrEmpty(currentSelectedApp.Filename))
             {
-                templateManager.SaveTemplateFile((cmbApplication.SelectedItem as ApplicationMapping).Filename);
+                templateManager.SaveTemplateFile(currentSelectedApp.Filename);
             }
         }
 
@@ -175,7 +175,6 @@ namespace HotKeys_Manager
             if (cmbApplication.SelectedItem is ApplicationMapping)
             {
                 ApplicationMapping selectedApp = cmbApplication.SelectedItem as ApplicationMapping;
-                currentSelectedApp = selectedApp;
                 if (!selectedApp.IsDefault) //if is not default
                 {
                     // A null ID marks the "new template" placeholder that BuildMainDropDown adds.
@@ -211,6 +210,7 @@ namespace HotKeys_Manager
 
                 // For the default entry, the ID passed here may be null.
                 // SetCurrentApplicationMapping matches a null ID to the IsDefault entry.
+                currentSelectedApp = selectedApp;
                 templateManager.SetCurrentApplicationMapping(selectedApp.ID); 
             }
         }
@@ -236,9 +236,7 @@ namespace HotKeys_Manager
         {
             HotKeyEditor editor = new HotKeyEditor();
             editor.ActionsManager = templateManager;
-            // The item comes from the first selected row, not from the row argument. On a
-            // double-click, the two can be different rows.
-            editor.ActionItem = templateManager.CurrentSelectedAppMap.ActionItems[gridTest.SelectedRows[0].Index];
+            editor.ActionItem = templateManager.CurrentSelectedAppMap.ActionItems[row.Index];
             editor.SelectedRow = row;
             editor.Mode = EditMode.HotKeyItem;
             editor.ShowDialog();
