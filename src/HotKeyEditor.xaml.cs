@@ -111,8 +111,8 @@ namespace HotKeys_Manager
 
         /// <summary>
         /// Builds the action type list, leaving out LorvatorAction and ConvertCurrentPageToSlide.
-        /// In ListModeItem mode ListOfActions is also left out, so a list cannot contain another
-        /// list.
+        /// In ListModeItem and LorvatorItem modes ListOfActions is also left out, so a list cannot
+        /// contain another list.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
@@ -123,7 +123,7 @@ namespace HotKeys_Manager
             {
                 if ((SoftkeyActions)ActionType != SoftkeyActions.LorvatorAction && (SoftkeyActions)ActionType != SoftkeyActions.ConvertCurrentPageToSlide)
                 {
-                    if (Mode == EditMode.ListModeItem &&
+                    if ((Mode == EditMode.ListModeItem || Mode == EditMode.LorvatorItem) &&
                         (SoftkeyActions)ActionType == SoftkeyActions.ListOfActions)
                     { }
                     else
@@ -134,8 +134,8 @@ namespace HotKeys_Manager
             }
 
 
-            // Setting SelectedIndex fires SelectionChanged, which clears txtAction. That is why
-            // the row or item values are loaded only after this.
+            // Setting SelectedIndex fires SelectionChanged, which replaces txtAction's text. That
+            // is why the row or item values are loaded only after this.
             cmbActionType.ItemsSource = listOfActions;
             cmbActionType.SelectedIndex = 0;
 
@@ -155,8 +155,6 @@ namespace HotKeys_Manager
                 txtActionName.IsReadOnly = false;
                 txtAction.Text = ActionItem.Action;
                 txtActionName.Text = ActionItem.ActionName;
-                // The list was already handed to ItemsSource, so this removal does not change what
-                // the combo box shows.
                 listOfActions.Remove(new SoftKeyActionsItem(SoftkeyActions.ListOfActions));
                 txtAction.Visibility = System.Windows.Visibility.Hidden;
                 cmbListOfActions.Visibility = System.Windows.Visibility.Visible;
@@ -170,7 +168,8 @@ namespace HotKeys_Manager
 
         /// <summary>
         /// Picks the combo item matching the stored type. Changing the selection raises
-        /// SelectionChanged, which blanks txtAction, so the text is saved first and put back after.
+        /// SelectionChanged, which replaces txtAction's text, so the text is saved first and put
+        /// back after.
         /// </summary>
         private void SetActionType()
         {
@@ -291,10 +290,6 @@ namespace HotKeys_Manager
             }
         }
 
-        /// <summary>
-        /// The text is blanked at the end after every change of type, so the text restored from
-        /// previousActionText does not survive the switch.
-        /// </summary>
         private void cmbActionType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             SoftkeyActions action = (cmbActionType.SelectedItem as SoftKeyActionsItem).Action;
@@ -318,7 +313,6 @@ namespace HotKeys_Manager
                 btnBrowse.Content = ReadCsv.SharedLocalizer[Strings.MacrosGallery__Browse] + "...";
             }
             SetBrowseButtonStatus();
-            txtAction.Text = string.Empty;
         }
 
         private void btnBrowse_Click(object sender, RoutedEventArgs e)
