@@ -72,7 +72,7 @@ namespace HotKeys_Manager
         /// The new item goes into the list before the editor opens. Cancelling leaves a blank None
         /// entry in the list.
         /// </summary>
-        private void button1_Click(object sender, RoutedEventArgs e)
+        private void btnAdd_Click(object sender, RoutedEventArgs e)
         {
             if (ActionItem.ListItems == null)
                 ActionItem.ListItems = new List<ActionItem>();

@@ -30,18 +30,18 @@ namespace HotKeys_Manager
             InitializeComponent();
             Localize();
             SetupFileStore();
-            gridTest.AutoGenerateColumns = false;
+            gridHotKeys.AutoGenerateColumns = false;
 
             // AutoGenerateColumns is turned off first, so only the columns that BuildDataGridView
             // adds are shown when the grid is bound.
-            Global.BuildDataGridView(gridTest);
-            gridTest.RowTemplate.Height = 30;
-            gridTest.RowHeadersVisible = false;
-            gridTest.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(gridTest_MouseDoubleClick);
-            gridTest.RowPrePaint += new DataGridViewRowPrePaintEventHandler(gridTest_RowPrePaint);
+            Global.BuildDataGridView(gridHotKeys);
+            gridHotKeys.RowTemplate.Height = 30;
+            gridHotKeys.RowHeadersVisible = false;
+            gridHotKeys.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(gridHotKeys_MouseDoubleClick);
+            gridHotKeys.RowPrePaint += new DataGridViewRowPrePaintEventHandler(gridHotKeys_RowPrePaint);
             // Building the manager binds the grid to the default mapping, so the paint and
             // double-click handlers always find a CurrentSelectedAppMap to index into.
-            templateManager = new TemplateManager(TemplateManager.DefaultTemplateFile, gridTest);
+            templateManager = new TemplateManager(TemplateManager.DefaultTemplateFile, gridHotKeys);
             TemplateManager.BuildMainDropDown(cmbApplication);
             // Setting index 0 raises SelectionChanged. At that point currentSelectedApp is still
             // null, so a pending change here would dereference null.
@@ -71,7 +71,7 @@ namespace HotKeys_Manager
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        void gridTest_RowPrePaint(object sender, DataGridViewRowPrePaintEventArgs e)
+        void gridHotKeys_RowPrePaint(object sender, DataGridViewRowPrePaintEventArgs e)
         {
             // Row indexes are used directly as indexes into ActionItems, so the grid must stay
             // bound to CurrentSelectedAppMap.ActionItems in the same order.
@@ -79,26 +79,26 @@ namespace HotKeys_Manager
             {
                 // Rows that are neither read-only nor locked are not repainted here, so a row
                 // style from an earlier binding can remain.
-                gridTest.Rows[e.RowIndex].DefaultCellStyle.BackColor = System.Drawing.Color.LightGray;
+                gridHotKeys.Rows[e.RowIndex].DefaultCellStyle.BackColor = System.Drawing.Color.LightGray;
             }
         }
 
         /// <summary>
         /// Opens the editor for the double-clicked row
         /// </summary>
-        void gridTest_MouseDoubleClick(object sender, System.Windows.Forms.MouseEventArgs e)
+        void gridHotKeys_MouseDoubleClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
                 // HitTest returns -1 for clicks on headers or empty grid space. Those clicks are
                 // ignored.
-                int inx = gridTest.HitTest(e.X, e.Y).RowIndex;
+                int inx = gridHotKeys.HitTest(e.X, e.Y).RowIndex;
                 if (inx >= 0)
                 {
                     if (!templateManager.CurrentSelectedAppMap.ActionItems[inx].ReadOnly
                        && !templateManager.CurrentSelectedAppMap.ActionItems[inx].Locked) //Do not allow read-only  and locked buttons to edit 
                     {
-                        BringUpEditorWindow(gridTest.Rows[inx]);
+                        BringUpEditorWindow(gridHotKeys.Rows[inx]);
                     }
                     else
                     {
@@ -217,13 +217,13 @@ namespace HotKeys_Manager
 
         void btnEdit_Click(object sender, RoutedEventArgs e)
         {
-            if (gridTest.SelectedRows.Count == 1)
+            if (gridHotKeys.SelectedRows.Count == 1)
             {
-                int inx = gridTest.SelectedRows[0].Index;
+                int inx = gridHotKeys.SelectedRows[0].Index;
                 if (!templateManager.CurrentSelectedAppMap.ActionItems[inx].ReadOnly
                         && !templateManager.CurrentSelectedAppMap.ActionItems[inx].Locked) //Do not allow read-only  and locked buttons to edit 
                 {
-                    BringUpEditorWindow(gridTest.Rows[inx]);
+                    BringUpEditorWindow(gridHotKeys.Rows[inx]);
                 }
                 else
                 {
@@ -242,7 +242,7 @@ namespace HotKeys_Manager
             editor.ShowDialog();
             // Refresh repaints the grid so changes made in the dialog appear, since the list is
             // not rebound here.
-            gridTest.Refresh();
+            gridHotKeys.Refresh();
         }
 
         void SetupFileStore()
@@ -271,15 +271,15 @@ namespace HotKeys_Manager
         void SetupColumnWidths() //Just another band-aid fix
         {
             int origTotalWidth = 0;
-            foreach (DataGridViewColumn c in gridTest.Columns) //going through each column and adding up the widths so we can calculate how much space is left
+            foreach (DataGridViewColumn c in gridHotKeys.Columns) //going through each column and adding up the widths so we can calculate how much space is left
             {
                 origTotalWidth += c.Width;
             }
-            int remainingSpace = gridTest.Width - origTotalWidth; //the remaining size of the grid
+            int remainingSpace = gridHotKeys.Width - origTotalWidth; //the remaining size of the grid
             // The spare width is added to the second-to-last column, leaving room for a vertical
             // scrollbar plus a 3-pixel margin. For example, a grid 700 wide with columns totalling
             // 500 and a 17-pixel scrollbar grows that column by 180.
-            gridTest.Columns[gridTest.Columns.Count - 2].Width += remainingSpace - System.Windows.Forms.SystemInformation.VerticalScrollBarWidth - 3;
+            gridHotKeys.Columns[gridHotKeys.Columns.Count - 2].Width += remainingSpace - System.Windows.Forms.SystemInformation.VerticalScrollBarWidth - 3;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -331,7 +331,7 @@ namespace HotKeys_Manager
                     // file is replaced, and the manager and drop-down are then rebuilt from the
                     // new content.
                     template.Save(TemplateManager.DefaultTemplateFile);
-                    templateManager = new TemplateManager(TemplateManager.DefaultTemplateFile, gridTest);
+                    templateManager = new TemplateManager(TemplateManager.DefaultTemplateFile, gridHotKeys);
                     TemplateManager.BuildMainDropDown(cmbApplication);
                     cmbApplication.SelectedIndex = 0;
                 

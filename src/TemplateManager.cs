@@ -238,7 +238,7 @@ namespace HotKeys_Manager
             // mapping has the same number of keys as that template.
             XmlNodeList nodes = doc.SelectNodes("/LorvatorMapping/Applications/Application/Mappings/Map");
 
-            int ActionKeyCategoryValue = 0;
+            int keyIndex = 0;
 
             foreach (XmlNode node in nodes)
             {
@@ -267,7 +267,7 @@ namespace HotKeys_Manager
                 }                             
                 
                 // Keys are numbered by position: the first Map gets "01", the tenth gets "10".
-                actItem.KeyNumber = (ActionKeyCategoryValue < 9) ? string.Format("0{0}", ActionKeyCategoryValue + 1) : ((ActionKeyCategoryValue + 1).ToString());                                
+                actItem.KeyNumber = (keyIndex < 9) ? string.Format("0{0}", keyIndex + 1) : ((keyIndex + 1).ToString());                                
                 string encodedImageStr = node.SelectSingleNode("Image").InnerText;
                 Byte[] imageBytes = Convert.FromBase64String(encodedImageStr);
                 System.IO.MemoryStream ms = new MemoryStream(imageBytes, 0, imageBytes.Length);
@@ -277,7 +277,7 @@ namespace HotKeys_Manager
                 actItem.Image = System.Drawing.Image.FromStream(ms);
 
                 AppMap.ActionItems.Add(actItem);
-                ActionKeyCategoryValue = ActionKeyCategoryValue + 1;
+                keyIndex = keyIndex + 1;
             }
              
             _appMappings.Add(AppMap);
