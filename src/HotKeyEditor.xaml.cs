@@ -119,16 +119,16 @@ namespace HotKeys_Manager
             // build action types combobox list
             List<SoftKeyActionsItem> listOfActions = new List<SoftKeyActionsItem>();
 
-            foreach (var ActionType in Enum.GetValues(typeof(SoftkeyActions)))
+            foreach (SoftkeyActions actionType in Enum.GetValues(typeof(SoftkeyActions)))
             {
-                if ((SoftkeyActions)ActionType != SoftkeyActions.LorvatorAction && (SoftkeyActions)ActionType != SoftkeyActions.ConvertCurrentPageToSlide)
+                if (actionType != SoftkeyActions.LorvatorAction && actionType != SoftkeyActions.ConvertCurrentPageToSlide)
                 {
                     if ((Mode == EditMode.ListModeItem || Mode == EditMode.LorvatorItem) &&
-                        (SoftkeyActions)ActionType == SoftkeyActions.ListOfActions)
+                        actionType == SoftkeyActions.ListOfActions)
                     { }
                     else
                     {
-                        listOfActions.Add(new SoftKeyActionsItem((SoftkeyActions)ActionType));
+                        listOfActions.Add(new SoftKeyActionsItem(actionType));
                     }
                 }
             }
@@ -206,12 +206,10 @@ namespace HotKeys_Manager
         private void BuildLorvatorActionItems()
         {
             List<string> actions = new List<string>();
-            string action;
            
-            foreach (var lorvatorAction in Enum.GetValues(typeof(LorvatorActions)))
+            foreach (LorvatorActions lorvatorAction in Enum.GetValues(typeof(LorvatorActions)))
             {
-                action = TabletProcessing.GetActionFriendlyName((LorvatorActions)lorvatorAction);
-                actions.Add(action);
+                actions.Add(TabletProcessing.GetActionFriendlyName(lorvatorAction));
             }
 
             cmbListOfActions.ItemsSource = actions;

@@ -263,7 +263,6 @@ namespace HotKeys_Manager
                 doc.Save(TemplateManager.DefaultTemplateFile);
                 stMem.Close();
                 stMem.Dispose();
-                tmpl = null;
             }
 
         }

@@ -338,9 +338,7 @@ namespace HotKeys_Manager
                         // The image is saved in its original RawFormat, so the bytes match the
                         // format the image was loaded in.
                         ai.Image.Save(ms, ai.Image.RawFormat);
-                         Byte[] imageData1 = ms.ToArray();
-                        string encoded = Convert.ToBase64String(imageData1);
-                         imageData.InnerText = encoded;
+                        imageData.InnerText = Convert.ToBase64String(ms.ToArray());
                     }
                     map.AppendChild(imageData);
                     // An Actions element is written only when ListItems is non-empty. Each nested
@@ -371,7 +369,6 @@ namespace HotKeys_Manager
 
 
             doc.Save(file);
-            doc = null;
             // The pending flag is cleared only after doc.Save succeeds. If the save throws, the
             // flag stays set.
             Global.HasPendingChanges = false; 
